@@ -1,0 +1,104 @@
+using TELVEREN.Foundation;
+using UnityEngine;
+
+namespace TELVEREN.Game {
+    public class VerticalJump : MonoBehaviour {
+
+        [SerializeField]
+        private AutoMove autoMove;
+
+        public System.Action<bool> OnJump;
+
+        /// Whether the ball is currently performing a jump move.
+        public bool IsJumping {
+            get { return isJumping; }
+        }
+
+        private bool   isJumping;
+        private float  steepness;
+        private float  height;
+        private float  originZ;
+        private float  originalY;
+
+        /// <summary>
+        /// The ball follows a parabola over z while physics is turned off; a second call mid-jump
+        /// is ignored.
+        /// </summary>
+        public void PerformJump(float steepness, float height) {
+            if (isJumping) {
+                Log.Trace("The ball is already jumping.");
+                return;
+            }
+
+            Rigidbody rigid = GameLevel.BallRigidbody;
+            rigid.useGravity = false;
+            rigid.isKinematic = true;
+
+            isJumping = true;
+            this.steepness = steepness;
+            this.height = height;
+            float a = 0;
+            float c = 0;
+            QuadraticUtils.Formula(steepness, 0, height, out a, out c);
+            // originZ is offset by c from the take-off z, and Update measures from it; the jump
+            // length is taken as 2c.
+            originZ = GameLevel.Ball.position.z + c;
+
+            // Time to cover 2c at autoMove speed; example: c = 3 and speed 6 give 1 second.
+            float duration = c * 2 / autoMove.Speed;
+            Invoke("StopJump", duration);
+
+            Log.Trace("Starting jump.");
+
+            if (OnJump != null) {
+                OnJump(true);
+            }
+        }
+        
+        /// Cancel the jump motion earlier.
+        public void CancelJump() {
+            // Only cancels the pending StopJump; isJumping stays true and physics stays off.
+            CancelInvoke();
+        }
+
+        /// Call this function to stop the ball from jumping.
+        private void StopJump() {
+            Log.Trace("Finish jump.");
+
+            if (OnJump != null) {
+                OnJump(false);
+            }
+
+            // Reset properties before setting a new distance for jump.
+            Transform ball = GameLevel.Ball;
+            isJumping = false;
+            Vector3 position = ball.position;
+            // Puts the ball back at its start height so the jump never changes it.
+            position.y = originalY;
+            ball.position = position;
+
+            Rigidbody rigid = GameLevel.BallRigidbody;
+            rigid.useGravity  = true;
+            rigid.isKinematic = false;
+        }
+
+        private void Start() {
+            // Start height is read once; all jumps are measured from it.
+            originalY = GameLevel.Ball.position.y;
+        }
+
+        private void Update() {
+            if (!isJumping) {
+                return;
+            }
+
+            Vector3 v3 = Vector3.zero;
+            Transform ball = GameLevel.Ball;
+            float x = ball.position.z - originZ;
+            float y = QuadraticUtils.CalcY(steepness, 0, height, x);
+            v3 = ball.position;
+            v3.y = originalY + y;
+            ball.position = v3;
+        }
+    }
+}
