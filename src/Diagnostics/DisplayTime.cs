@@ -32,7 +32,7 @@ namespace TELVEREN.Diagnostics
         {
             playedTime = Time.time - startTime;
             timePassed.text = string.Format("{0:F2}, {1:F2}, {2:F}/s", playedTime, 
-                player.position.z - startPosZ, (player.position.z - startPosZ) / Time.time);
+                player.position.z - startPosZ, (player.position.z - startPosZ) / playedTime);
         }
     }
 }

@@ -1,6 +1,7 @@
 namespace TELVEREN.Game {
 
   using TELVEREN.Foundation;
+  using CodeStage.AntiCheat.ObscuredTypes;
   using UnityEngine;
 
   /// <summary>
@@ -44,6 +45,7 @@ namespace TELVEREN.Game {
         as TextAsset;
       Log.Assert(ta != null);
       Log.Trace("Loaded locale file for {0}.", locale);
+      LocaleLoader.CurrentLocale = locale;
       // The asset name passed here is the file name without its extension.
       Locale.Load(ta.name, ta.text);
     }
@@ -73,8 +75,8 @@ namespace TELVEREN.Game {
     /// Start this script.
     /// </summary>
     void Start() {
-      LocaleLoader.CurrentLocale = LocaleLoader.GetCurrentLocale();
-      LocaleLoader.LoadLocale(LocaleLoader.CurrentLocale);
+      string locale = ObscuredPrefs.GetString(SaveData.LOCALE_KEY);
+      LocaleLoader.LoadLocale(locale == "" ? LocaleLoader.GetCurrentLocale() : locale);
     }
   }
 }

@@ -8,10 +8,12 @@ namespace TELVEREN.Game
 
         void Awake ()
         {
+            Log.OnLog += HandleOnLog;
         }
 
         void OnDestroy ()
         {
+            Log.OnLog -= HandleOnLog;
         }
 
         /// <summary>
