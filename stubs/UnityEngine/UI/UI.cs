@@ -49,15 +49,15 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on;
+        bool toggled;
 
         public bool isOn
         {
-            get { return on; }
+            get { return toggled; }
             set
             {
-                if (value == on) return;
-                on = value;
+                if (value == toggled) return;
+                toggled = value;
                 onValueChanged.Invoke(value);
             }
         }
