@@ -48,15 +48,15 @@ public static partial class Scenes
             .Set("english", new Sprite { name = "logo_english" })
             .Set("cnSimplified", new Sprite { name = "logo_cn_simplified" })
             .Set("cnTraditional", new Sprite { name = "logo_cn_traditional" });
-        Button play = Btn("Play", main, Open(main, levels), 1);
+        Button play = Build.CaptionButton("Play", main, Open(main, levels), 1);
         play.onClick.AddListener(menu.DonotShowBallAndAdShopUplonLoad);
-        Btn("Endless", main, menu.StartEndlessMode, 2);
-        Btn("Review", main, () => menu.OpenReviewUrl(null), 15);
-        Btn("Achievements", main, menu.OpenAchievement, 25);
-        Btn("Leaderboard", main, menu.OpenLeaderboard, 26);
-        Btn("BallShop", main, Open(main, ballShop), 3);
-        Btn("ProductShop", main, Open(main, products), 7);
-        Btn("Settings", main, Open(main, settings), 6);
+        Build.CaptionButton("Endless", main, menu.StartEndlessMode, 2);
+        Build.CaptionButton("Review", main, () => menu.OpenReviewUrl(null), 15);
+        Build.CaptionButton("Achievements", main, menu.OpenAchievement, 25);
+        Build.CaptionButton("Leaderboard", main, menu.OpenLeaderboard, 26);
+        Build.CaptionButton("BallShop", main, Open(main, ballShop), 3);
+        Build.CaptionButton("ProductShop", main, Open(main, products), 7);
+        Build.CaptionButton("Settings", main, Open(main, settings), 6);
 
         BuildLevelSelect(levels, ballSelect);
         BuildBallSelect(ballSelect);
@@ -69,13 +69,13 @@ public static partial class Scenes
             iap.Set("productID", id).Set("description", Build.Text("Description", item)).Set("purchased", Build.Obj("Purchased", item, false));
             Build.Button("Buy", item, iap.Purchase);
         }
-        Btn("Restore", products, settingsUI.RestorePurchase, 27);
+        Build.CaptionButton("Restore", products, settingsUI.RestorePurchase, 27);
         foreach (GameObject window in new[] { levels, ballShop, products, settings })
-            Btn("Back", window, Open(window, main), 8).onClick.AddListener(menu.DonotShowBallAndAdShopUplonLoad);
+            Build.CaptionButton("Back", window, Open(window, main), 8).onClick.AddListener(menu.DonotShowBallAndAdShopUplonLoad);
 
         GameObject box = Build.Obj("ConfirmWindow", canvas, false);
         ConfirmWindow confirm = box.AddComponent<ConfirmWindow>().Set("message", Build.Text("Message", box));
-        Btn("OK", box, () => box.SetActive(false), 9);
+        Build.CaptionButton("OK", box, () => box.SetActive(false), 9);
 
         GameObject fps = Build.Obj("Fps", canvas);
         fps.AddComponent<FpsMonitor>().Set("fpsDisplay", fps.GetComponent<Text>());
@@ -128,7 +128,7 @@ public static partial class Scenes
 
         window.AddComponent<LevelSelectUI>().Set("grid", grid).Set("template", group).Set("subTemplate", entry)
             .Set("bigCoinCount", Build.Text("BigCoinCount", window)).Set("toggles", toggles);
-        Btn("SelectBall", window, () => ballSelect.SetActive(true), 14);
+        Build.CaptionButton("SelectBall", window, () => ballSelect.SetActive(true), 14);
     }
 
     // Lists the owned balls; each entry's Toggle selects it.
@@ -144,7 +144,7 @@ public static partial class Scenes
         ball.Set("ballName", Build.Text("Name", template)).Set("ballSelectUI", ui).Set("ballPicture", Build.Image("Picture", template))
             .Set("selected", Build.Obj("Selected", template, false)).Set("toggle", toggle);
         ui.Set("template", template).Set("grid", grid);
-        Btn("Back", window, () => window.SetActive(false), 8);
+        Build.CaptionButton("Back", window, () => window.SetActive(false), 8);
     }
 
     // Ball tiles with a Buy button and an ad tile with a Watch button; the gold label counts up or down.
@@ -165,7 +165,7 @@ public static partial class Scenes
 
         GameObject adTile = Build.Obj("AdTemplate", window, false);
         adTile.AddComponent<BallShopAdTemplate>().Set("adGoldGain", Build.Text("Gain", adTile));
-        Btn("Watch", adTile, shop.WatchAd, 21);
+        Build.CaptionButton("Watch", adTile, shop.WatchAd, 21);
 
         shop.Set("bigCoinCount", Build.Text("BigCoinCount", window)).Set("goldCount", gold).Set("grid", grid)
             .Set("template", tile).Set("adTemplate", adTile);
@@ -175,14 +175,14 @@ public static partial class Scenes
     {
         SettingsUI settings = window.AddComponent<SettingsUI>();
         settings.Set("soundEffectOn", Build.Obj("SoundEffectOn", window)).Set("bgmOn", Build.Obj("MusicOn", window));
-        Label(window, 28);
+        Build.Label(window, 28);
         foreach (string locale in new[] { LocaleLoader.ENGLISH, LocaleLoader.CN_SIMPLIFIED, LocaleLoader.CN_TRADITIONAL })
             Build.Button(locale, window, () => settings.ChangeLocale(locale));
-        Btn("SoundEffect", window, settings.ToggleSoundEffect, 10);
-        Btn("Music", window, settings.ToggleBgm, 11);
-        Btn("Restore", window, settings.RestorePurchase, 27);
-        Btn("ClearData", window, settings.ClearPlayerData, 16);
-        Btn("AddGold", window, settings.AddGold, 17);
+        Build.CaptionButton("SoundEffect", window, settings.ToggleSoundEffect, 10);
+        Build.CaptionButton("Music", window, settings.ToggleBgm, 11);
+        Build.CaptionButton("Restore", window, settings.RestorePurchase, 27);
+        Build.CaptionButton("ClearData", window, settings.ClearPlayerData, 16);
+        Build.CaptionButton("AddGold", window, settings.AddGold, 17);
         return settings;
     }
 
@@ -193,18 +193,5 @@ public static partial class Scenes
             from.SetActive(false);
             to.SetActive(true);
         };
-    }
-
-    // A button with a "Label" child that shows a locale text.
-    static Button Btn(string name, GameObject parent, UnityAction onClick, int localeKey)
-    {
-        Button button = Build.Button(name, parent, onClick);
-        Label(button.gameObject, localeKey);
-        return button;
-    }
-
-    static void Label(GameObject parent, int localeKey)
-    {
-        Build.Text("Label", parent).gameObject.AddComponent<LocaleTextReplace>().Set("localeKey", localeKey);
     }
 }
