@@ -387,7 +387,7 @@ namespace UnityEngine
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (var type = from.GetType(); type != typeof(Component); type = type.BaseType)
                 foreach (var f in type.GetFields(flags))
-                    if (!f.IsNotSerialized && (type.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && (type.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
                         f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
