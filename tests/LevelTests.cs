@@ -193,8 +193,8 @@ public class LevelTests
     public void ReviewPopupAndInterstitialAdFollowLevelEnds()
     {
         using Play p = Enter();
-        // Each loss counts 1 to both: the review window every 3rd, the ad every 2nd (the first may be dropped
-        // while the ad service starts). Earlier tests leave the counters anywhere.
+        // Each loss counts 1 to both: the review window every 3rd, the ad every 2nd (the first is dropped
+        // while the ad service starts; none once remove_ad is owned).
         var reviews = new List<int>();
         var ads = new List<int>();
         for (int i = 0; i < 9; i++)
@@ -214,10 +214,8 @@ public class LevelTests
         }
         Assert.Contains("OpenURL: https://example.com/review", p.Out.ToString());
         Assert.True(ObscuredPrefs.GetBool("reviewed"));
-        Assert.Equal(2, reviews.Count);
-        Assert.True(reviews[0] < 3 && reviews[1] == reviews[0] + 3);
-        Assert.True(ads.Count >= 2 && ads[0] < 4 && ads.Last() < 6);
-        Assert.All(ads.Skip(1), a => Assert.Contains(a - 2, ads));
+        Assert.Equal(new[] { 2, 5 }, reviews);
+        Assert.Equal(new[] { 3, 5 }, ads);
     }
 
     [Fact]
@@ -270,6 +268,7 @@ public class LevelTests
     public void PlayerRecordsBankGoldAndMedals()
     {
         using Play p = Enter();
+        Assert.True(SaveData.GetCurrentBallID() == "default" && SaveData.GetIncomeMultiplier() == 1);   // unset keys
         PlayerProperties.ResetGoldCache();
         PlayerProperties.ResetBigCoinCache();
         PlayerProperties.AddToBigCoinCache(2);

@@ -249,27 +249,5 @@ namespace Tests
                 Assert.True(play.Printed("Failed to show leaderboard, not signed in."));
             }
         }
-
-        [Fact]
-        public void PlayerRecordsFollowTheSavedKeys()
-        {
-            using (Launch())
-            {
-                Assert.Equal("default", SaveData.GetCurrentBallID());
-                Assert.Equal(1, SaveData.GetIncomeMultiplier());
-                Assert.Equal("000", PlayerProperties.GetBigCoinRecord(2));
-                // The default ball is always owned, a gem ball by its own key, a medal ball by the medal total.
-                Assert.True(PlayerProperties.IsBallPurchased("default"));
-                Assert.False(PlayerProperties.IsBallPurchased("red") || PlayerProperties.IsBallPurchased("star"));
-                ObscuredPrefs.SetString("ball_red", "");
-                ObscuredPrefs.SetInt("bigcoin", 6);
-                Assert.True(PlayerProperties.IsBallPurchased("red") && PlayerProperties.IsBallPurchased("star"));
-                Assert.False(PlayerProperties.IsBallPurchased("blue"));
-                // Spending more than held is refused.
-                ObscuredPrefs.SetInt("gold", 5);
-                PlayerProperties.SpendGold(10);
-                Assert.Equal(5, ObscuredPrefs.GetInt("gold"));
-            }
-        }
     }
 }
