@@ -145,7 +145,6 @@ public static partial class Scenes
         fps.gameObject.AddComponent<FpsMonitor>().Set("fpsDisplay", fps);
     }
 
-    // A button with a "Label" child showing a locale text.
     // The World track along +z (ball at speed 6, 9 from z 50). With no input the ball wins at z 106;
     // steering right at the start hits the wall (z 6..7), steering left drops into the fall block.
     static void BuildWorld(int levelIdx)
