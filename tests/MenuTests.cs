@@ -37,22 +37,32 @@ namespace Tests
         [Fact]
         public void StartUpLoadsDataLogsAndKeepsSavesUnlessTampered()
         {
-            string data;
+            string data, file;
             using (Play play = Launch())
             {
                 Assert.Equal("Play", play.Text("Play/Label"));
                 Assert.True(play.Printed("Loaded locale file for English."));
-                play.Do("click Settings", "click AddGold", "quit");
+                // Saves are written on focus loss, every 180 s and on quit.
+                file = Path.Combine(play.Data, "PlayerPrefs.json");
+                play.Do("click Settings", "click AddGold");
+                Assert.False(File.Exists(file));
+                Host.Focus(false);
+                string saved = File.ReadAllText(file);
+                play.Do("click AddGold", "run 179");
+                Assert.Equal(saved, File.ReadAllText(file));
+                play.Do("run 2");
+                Assert.NotEqual(saved, saved = File.ReadAllText(file));
+                play.Do("click AddGold", "quit");
+                Assert.NotEqual(saved, File.ReadAllText(file));
                 data = play.Data;
             }
             using (Play play = Launch(data))
             {
                 play.Do("click BallShop", "run 0.1");
-                Assert.Equal("10000", play.Text("GoldCount"));
-                Assert.Equal("50", play.Text("BallShopWindow/BigCoinCount"));
+                Assert.Equal("30000", play.Text("GoldCount"));
+                Assert.Equal("150", play.Text("BallShopWindow/BigCoinCount"));
             }
             // The check value covers the key, so a value copied onto another key is caught: every save goes.
-            string file = Path.Combine(data, "PlayerPrefs.json");
             JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
             prefs["gold"] = prefs["bigcoin"].DeepClone();
             File.WriteAllText(file, prefs.ToJsonString());

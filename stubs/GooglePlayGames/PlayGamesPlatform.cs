@@ -29,7 +29,6 @@ namespace GooglePlayGames
         static PlayGamesClientConfiguration configuration;
         readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
-        public PlayGamesClientConfiguration Configuration { get { return configuration; } }
         public ILocalUser localUser { get { return user; } }
 
         public static void InitializeInstance(PlayGamesClientConfiguration config) { configuration = config; }

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() { calls.Clear(); }
     }
 
     public class UnityEvent : UnityEventBase
