@@ -116,8 +116,7 @@ namespace UnityEngine
 
         static Vector3 LossyScale(Transform t)
         {
-            var s = Vector3.one;
-            for (; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale);
+            var s = t.LossyScale;
             return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
         }
 

@@ -94,7 +94,7 @@ namespace UnityEngine
         }
 
         internal Transform Root { get { return parentT is null ? this : parentT.Root; } }
-        Vector3 LossyScale { get { return parentT is null ? localScale : Vector3.Scale(parentT.LossyScale, localScale); } }
+        internal Vector3 LossyScale { get { return parentT is null ? localScale : Vector3.Scale(parentT.LossyScale, localScale); } }
     }
 
     // The anchored position is the local x and y.
