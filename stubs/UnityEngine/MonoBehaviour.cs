@@ -17,8 +17,6 @@ namespace UnityEngine
         }
 
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Exists(i => i.target == this); }
         public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
 
         // Runs the routine at once up to its first yield, as Unity does.
@@ -33,11 +31,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (var c in Engine.coroutines.FindAll(c => c.owner == this && c.root == routine)) Engine.Stop(c);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null) Engine.Stop(routine);
         }
     }
 

@@ -86,11 +86,6 @@ namespace UnityEngine
             return file == null ? null : FromFile(file, type);
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
-        }
-
         public static Object[] LoadAll(string path, Type type)
         {
             string dir = Path.Combine(Root, path);

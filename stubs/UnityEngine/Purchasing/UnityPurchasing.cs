@@ -41,7 +41,6 @@ namespace UnityEngine.Purchasing
     {
         public string id { get; internal set; }
         public string storeSpecificId { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -66,7 +65,7 @@ namespace UnityEngine.Purchasing
         // The stand-in plays the Google Play store, so that is the store-specific id.
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            var definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.For(GooglePlay.Name, id), type = type };
+            var definition = new ProductDefinition { id = id, storeSpecificId = storeIDs.For(GooglePlay.Name, id) };
             products.all.Add(new Product { definition = definition });
             return this;
         }
