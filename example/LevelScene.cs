@@ -10,14 +10,6 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    // What a scene adds its track to: the ball rolls along +z from StartPoint; EndPoint is 100% progress.
-    internal sealed class LevelFrame
-    {
-        public GameObject Player, Camera, Canvas;
-        public LevelInfo Info;
-        public Transform StartPoint, EndPoint;
-    }
-
     static partial void RegisterLevels()
     {
         foreach (string key in ReadConfig("GameLevels").Keys)
@@ -28,35 +20,35 @@ public static partial class Scenes
     }
 
     // GameLevel.Awake loads the current ball under the player; LevelInfo's big coins are the scene's to set.
-    internal static LevelFrame BuildLevelFrame(int levelIdx, float endZ)
+    // The ball rolls along +z from the start point; the end point (at endZ) is 100% progress.
+    static LevelInfo BuildLevelFrame(int levelIdx, float endZ)
     {
-        var frame = new LevelFrame();
         // As in the main menu: game logs reach the console, and quitting in a level still saves.
         Build.Obj("LogListener").AddComponent<LogListener>();
         Build.Obj("SaveData").AddComponent<SaveData>();
         GameLevel level = Build.Obj("GameLevel").AddComponent<GameLevel>();
 
         GameObject info = Build.Obj("LevelInfo");
-        frame.StartPoint = Build.Obj("StartPoint", info).transform;
-        frame.EndPoint = Build.Obj("EndPoint", info, new Vector3(0, 0, endZ)).transform;
-        frame.StartPoint.gameObject.AddComponent<Gizmo>();
-        frame.EndPoint.gameObject.AddComponent<Gizmo>();
-        frame.Info = info.AddComponent<LevelInfo>().Set("levelIdx", levelIdx).Set("startPoint", frame.StartPoint).Set("endPoint", frame.EndPoint);
+        Transform startPoint = Build.Obj("StartPoint", info).transform;
+        Transform endPoint = Build.Obj("EndPoint", info, new Vector3(0, 0, endZ)).transform;
+        startPoint.gameObject.AddComponent<Gizmo>();
+        endPoint.gameObject.AddComponent<Gizmo>();
+        LevelInfo levelInfo = info.AddComponent<LevelInfo>().Set("levelIdx", levelIdx).Set("startPoint", startPoint).Set("endPoint", endPoint);
 
-        frame.Player = Build.Obj("Player");
-        AutoMove move = frame.Player.AddComponent<AutoMove>().Set("speed", 6f).Set("direction", Vector3.forward);
-        HorizontalMove steer = frame.Player.AddComponent<HorizontalMove>().Set("rightDir", Vector3.right).Set("speed", 8f);
-        VerticalJump jump = frame.Player.AddComponent<VerticalJump>().Set("autoMove", move);
-        PlayerControl control = frame.Player.AddComponent<PlayerControl>().Set("controlMethod", PlayerControl.ControlMethods.MethodOne)
+        GameObject player = Build.Obj("Player");
+        AutoMove move = player.AddComponent<AutoMove>().Set("speed", 6f).Set("direction", Vector3.forward);
+        HorizontalMove steer = player.AddComponent<HorizontalMove>().Set("rightDir", Vector3.right).Set("speed", 8f);
+        VerticalJump jump = player.AddComponent<VerticalJump>().Set("autoMove", move);
+        PlayerControl control = player.AddComponent<PlayerControl>().Set("controlMethod", PlayerControl.ControlMethods.MethodOne)
             .Set("mobileMapDist", 6f).Set("mobileSensitivity", 0.01f).Set("minMobileSens", 0.1f).Set("mobileSwitchDist", 0.25f);
-        GameObject sidekick = Build.Obj("Sidekick", frame.Player, new Vector3(-1, 0, -1));
+        GameObject sidekick = Build.Obj("Sidekick", player, new Vector3(-1, 0, -1));
         sidekick.AddComponent<SidekickControl>().Set("anim", sidekick.AddComponent<Animator>());
 
-        frame.Camera = Build.Obj("Camera", null, new Vector3(0, 4, -6));
-        CameraXPosition cameraX = frame.Camera.AddComponent<CameraXPosition>().Set("cameraXRange", 1f).Set("minMovement", 0.2f)
+        GameObject cameraObject = Build.Obj("Camera", null, new Vector3(0, 4, -6));
+        CameraXPosition cameraX = cameraObject.AddComponent<CameraXPosition>().Set("cameraXRange", 1f).Set("minMovement", 0.2f)
             .Set("moveScale", 0.5f).Set("moveSpeed", 4f);
-        frame.Camera.AddComponent<MaintainDistance>();
-        CameraShake shake = frame.Camera.AddComponent<CameraShake>();
+        cameraObject.AddComponent<MaintainDistance>();
+        CameraShake shake = cameraObject.AddComponent<CameraShake>();
 
         AudioSource bgm = Build.Obj("Bgm").AddComponent<AudioSource>();
         SoundEffectControl sounds = Build.Obj("SoundEffect").AddComponent<SoundEffectControl>();
@@ -66,25 +58,25 @@ public static partial class Scenes
         dead.AddComponent<ParticleSystem>();
         dead.AddComponent<UnscaledParticleAnimator>();
         Build.Obj("FallDetection").AddComponent<FallDetection>();
-        level.Set("deadEffect", dead.transform).Set("player", frame.Player.transform).Set("autoMove", move).Set("horizontalMove", steer)
+        level.Set("deadEffect", dead.transform).Set("player", player.transform).Set("autoMove", move).Set("horizontalMove", steer)
             .Set("verticalJump", jump).Set("playerControl", control).Set("cameraControl", cameraX).Set("cameraShake", shake)
             .Set("audioSource", bgm).Set("soundEffect", sounds);
 
-        frame.Canvas = Build.Obj("InGameCanvas");
-        InGameCanvas canvas = frame.Canvas.AddComponent<InGameCanvas>();
-        Button start = Build.CaptionButton("Start", frame.Canvas, canvas.StartGame, 23);
-        GameObject hud = Build.Obj("Hud", frame.Canvas, false);
+        GameObject canvasObject = Build.Obj("InGameCanvas");
+        InGameCanvas canvas = canvasObject.AddComponent<InGameCanvas>();
+        Button start = Build.CaptionButton("Start", canvasObject, canvas.StartGame, 23);
+        GameObject hud = Build.Obj("Hud", canvasObject, false);
         Text progress = Build.Text("Progress", hud, "0%");
         Slider bar = Build.Slider("ProgressBar", hud, 0, 1);
         Build.Button("Pause", hud, canvas.PauseGame);
-        GameObject box = Build.Obj("ConfirmWindow", frame.Canvas, false);
+        GameObject box = Build.Obj("ConfirmWindow", canvasObject, false);
         ConfirmWindow confirm = box.AddComponent<ConfirmWindow>().Set("message", Build.Text("Message", box));
         Build.CaptionButton("OK", box, () => box.SetActive(false), 9);
-        canvas.Set("confirmWindow", confirm).Set("gameMenuPhone", GameMenu("GameMenuPhone", frame.Canvas, canvas))
-            .Set("gameMenuTablet", GameMenu("GameMenuTablet", frame.Canvas, canvas)).Set("startGameButton", start.gameObject)
+        canvas.Set("confirmWindow", confirm).Set("gameMenuPhone", GameMenu("GameMenuPhone", canvasObject, canvas))
+            .Set("gameMenuTablet", GameMenu("GameMenuTablet", canvasObject, canvas)).Set("startGameButton", start.gameObject)
             .Set("gameHud", hud).Set("progressBar", bar).Set("progressHud", progress);
 
-        GameObject review = Build.Obj("ReviewPopup", frame.Canvas);
+        GameObject review = Build.Obj("ReviewPopup", canvasObject);
         ReviewPopup popup = review.AddComponent<ReviewPopup>();
         GameObject window = Build.Obj("ReviewWindow", review, false);
         popup.Set("reviewWindow", window);
@@ -92,7 +84,7 @@ public static partial class Scenes
         Build.CaptionButton("AlreadyReviewed", window, popup.AlreadyReviewed, 24).onClick.AddListener(() => window.SetActive(false));
         Build.Obj("InterstitialAd").AddComponent<InterstitialAd>();
         BuildDiagnostics();
-        return frame;
+        return levelInfo;
     }
 
     // The pause / won / lost menu; GameMenuUI shows the parts that fit the mode.
@@ -149,7 +141,7 @@ public static partial class Scenes
     // steering right at the start hits the wall (z 6..7), steering left drops into the fall block.
     static void BuildWorld(int levelIdx)
     {
-        LevelFrame frame = BuildLevelFrame(levelIdx, 105);
+        LevelInfo levelInfo = BuildLevelFrame(levelIdx, 105);
         GameObject track = Build.Obj("Track");
         Color green = new Color(0.2f, 0.8f, 0.3f), blue = new Color(0.2f, 0.4f, 0.9f), grey = new Color(0.5f, 0.5f, 0.5f);
 
@@ -186,7 +178,7 @@ public static partial class Scenes
             Coin<CollectGold>("Gold_" + i, track, new Vector3(0, 0.5f, 11 + i), "goldObject");
         // The second big coin hangs at the top of the jump.
         Vector3[] spots = { new Vector3(0, 0.5f, 18), new Vector3(0, 2, 27), new Vector3(0, 0.5f, 94) };
-        frame.Info.Set("bigCoins", Enumerable.Range(0, bigs).Select(i =>
+        levelInfo.Set("bigCoins", Enumerable.Range(0, bigs).Select(i =>
         {
             Vector3 spot = i < spots.Length ? spots[i] : new Vector3(0, 0.5f, 97 + i);
             CollectBigCoin coin = Coin<CollectBigCoin>("BigCoin_" + i, track, spot, "bigCoinObject");
