@@ -33,7 +33,11 @@ public class Game
         else
             Host.SetScreen(1080, 1920, 440);
         Scenes.Register();
+        // On the phone the engine's ads service starts with the app.
+        UnityAdsHelper.Initialize();
         SceneManager.LoadScene("MainMenu");
+        // The first frame loads the scene; the second runs its scripts' Start, as the engine does before it draws.
+        Host.Frame();
         Host.Frame();
         return new Game(output);
     }
@@ -76,6 +80,11 @@ public class Game
                 case "release":
                     Host.SetMouse(false);
                     break;
+                case "focus":
+                    if (arg != "on" && arg != "off")
+                        throw new ArgumentException("focus takes on or off.");
+                    Host.Focus(arg == "on");
+                    break;
                 case "show":
                     foreach (Text text in Host.Live<Text>())
                         output.WriteLine("{0}: {1}", Host.PathOf(text.gameObject), text.text);
@@ -84,7 +93,7 @@ public class Game
                     Host.Quit();
                     return false;
                 default:
-                    output.WriteLine("Unknown command {0}. Commands: run SECONDS, click NAME, slider NAME VALUE, scroll NAME X, touch X, move X, release, show, quit.", words[0]);
+                    output.WriteLine("Unknown command {0}. Commands: run SECONDS, click NAME, slider NAME VALUE, scroll NAME X, touch X, move X, release, focus on|off, show, quit.", words[0]);
                     break;
             }
         }

@@ -19,9 +19,10 @@ public static partial class Scenes
     {
         Build.Obj("ClientInit").AddComponent<ClientInit>();
         Build.Obj("ConfigLoader").AddComponent<ConfigLoader>();
+        // SaveData's Start subscribes to tamper alerts before LocaleLoader's reads the first saved value.
+        Build.Obj("SaveData").AddComponent<SaveData>();
         Build.Obj("LocaleLoader").AddComponent<LocaleLoader>();
         Build.Obj("LogListener").AddComponent<LogListener>();
-        Build.Obj("SaveData").AddComponent<SaveData>();
         // IAPHandler's and AutoReportLeaderboard's Start keep their objects over scene loads
         // (PlayGamesAPI rides along) and destroy the copies a later MainMenu load brings.
         Build.Obj("IAPHandler").AddComponent<IAPHandler>();
@@ -61,7 +62,7 @@ public static partial class Scenes
         BuildLevelSelect(levels, ballSelect);
         BuildBallSelect(ballSelect);
         BuildBallShop(ballShop);
-        SettingsUI settingsUI = BuildSettings(settings);
+        SettingsUI settingsUI = BuildSettings(canvas, settings);
         foreach (string id in Products)
         {
             GameObject item = Build.Obj(id, products);
@@ -92,7 +93,8 @@ public static partial class Scenes
         Image background = Build.Image("Background", window);
         ScrollRect scroll = Build.Obj("ScrollView", window).AddComponent<ScrollRect>();
         scroll.gameObject.AddComponent<SliderControl>().Set("scrollRect", scroll).Set("pageCount", 2);
-        ColorLerp lerp = scroll.gameObject.AddComponent<ColorLerp>().Set("targetSprite", background)
+        // ColorLerp sits before LevelSelectUI on the window, so it is set up when LevelSelectUI's Start turns on the saved page.
+        ColorLerp lerp = window.AddComponent<ColorLerp>().Set("targetSprite", background)
             .Set("colors", new[] { new Color(0.2f, 0.4f, 0.8f), new Color(0.8f, 0.3f, 0.2f) });
         scroll.onValueChanged.AddListener(lerp.LerpColor);
         GameObject grid = Build.Obj("Grid", scroll.gameObject);
@@ -112,7 +114,8 @@ public static partial class Scenes
             .Set("medalUnlockCount", Build.Text("Count", locked)).Set("locked", locked);
         Build.Button("Start", entry, level.StartLevel);
 
-        // Page toggles that act as one group, as a ToggleGroup would: turning one on turns the others off.
+        // Page toggles that act as one group, as a ToggleGroup would: turning one on turns the others off
+        // and puts the scroll view at its page.
         GameObject pages = Build.Obj("Pages", window);
         var toggles = new Toggle[2];
         for (int i = 0; i < toggles.Length; i++)
@@ -122,6 +125,8 @@ public static partial class Scenes
             {
                 for (int j = 0; on && j < toggles.Length; j++)
                     if (j != page) toggles[j].isOn = false;
+                if (on)
+                    scroll.horizontalNormalizedPosition = page / (toggles.Length - 1f);
             });
         }
         toggles[0].isOn = true;
@@ -171,9 +176,10 @@ public static partial class Scenes
             .Set("template", tile).Set("adTemplate", adTile);
     }
 
-    static SettingsUI BuildSettings(GameObject window)
+    // SettingsUI sits on the canvas, which is active at load, so its Start seeds the sound settings of a new save.
+    static SettingsUI BuildSettings(GameObject canvas, GameObject window)
     {
-        SettingsUI settings = window.AddComponent<SettingsUI>();
+        SettingsUI settings = canvas.AddComponent<SettingsUI>();
         settings.Set("soundEffectOn", Build.Obj("SoundEffectOn", window)).Set("bgmOn", Build.Obj("MusicOn", window));
         Build.Label(window, 28);
         foreach (string locale in new[] { LocaleLoader.ENGLISH, LocaleLoader.CN_SIMPLIFIED, LocaleLoader.CN_TRADITIONAL })

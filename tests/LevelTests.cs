@@ -60,6 +60,7 @@ public class LevelTests
         using Play p = Enter();
         Assert.True(p.Shown("Player/Ball_default"));
         p.Do("click Start", "run 0.05");
+        Assert.Equal(1f, Get<AudioSource>("SoundEffect").volume);   // a new save has sound effects on
         Assert.True(p.Shown("Start"));   // taps in the first 0.1 s do nothing
         Assert.Equal(0f, Ball.position.z);
         p.Do("run 0.1", "click Start", "run 0.5");
@@ -170,7 +171,7 @@ public class LevelTests
         p.Do("run 1");
         Assert.Equal("30", p.Text("GoldGained"));
 
-        Advertisement.Reset();
+        Advertisement.Reset();   // the ad service down: the first request starts it and is refused
         p.Do("click WatchAd");
         Assert.Equal("No ad is ready. Try again later.", p.Text("ConfirmWindow/Message"));
         p.Do("click OK", "click WatchAd", "run 2");
@@ -193,8 +194,7 @@ public class LevelTests
     public void ReviewPopupAndInterstitialAdFollowLevelEnds()
     {
         using Play p = Enter();
-        // Each loss counts 1 to both: the review window every 3rd, the ad every 2nd (the first is dropped
-        // while the ad service starts; none once remove_ad is owned).
+        // Each loss counts 1 to both: the review window every 3rd, the ad every 2nd (none once remove_ad is owned).
         var reviews = new List<int>();
         var ads = new List<int>();
         for (int i = 0; i < 9; i++)
@@ -215,7 +215,7 @@ public class LevelTests
         Assert.Contains("OpenURL: https://example.com/review", p.Out.ToString());
         Assert.True(ObscuredPrefs.GetBool("reviewed"));
         Assert.Equal(new[] { 2, 5 }, reviews);
-        Assert.Equal(new[] { 3, 5 }, ads);
+        Assert.Equal(new[] { 1, 3, 5 }, ads);
     }
 
     [Fact]

@@ -44,9 +44,9 @@ namespace Tests
                 Assert.True(play.Printed("Loaded locale file for English."));
                 // Saves are written on focus loss, every 180 s and on quit.
                 file = Path.Combine(play.Data, "PlayerPrefs.json");
-                play.Do("click Settings", "click AddGold");
+                play.Do("click Settings", "click AddGold", "click English");
                 Assert.False(File.Exists(file));
-                Host.Focus(false);
+                play.Do("focus off");
                 string saved = File.ReadAllText(file);
                 play.Do("click AddGold", "run 179");
                 Assert.Equal(saved, File.ReadAllText(file));
@@ -62,9 +62,10 @@ namespace Tests
                 Assert.Equal("30000", play.Text("GoldCount"));
                 Assert.Equal("150", play.Text("BallShopWindow/BigCoinCount"));
             }
-            // The check value covers the key, so a value copied onto another key is caught: every save goes.
+            // The check value covers the key, so a value copied onto another key is caught: every save goes,
+            // also when the altered entry is the locale, the first one read.
             JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-            prefs["gold"] = prefs["bigcoin"].DeepClone();
+            prefs["locale"] = prefs["bigcoin"].DeepClone();
             File.WriteAllText(file, prefs.ToJsonString());
             using (Play play = Launch(data))
             {
@@ -77,9 +78,10 @@ namespace Tests
         [Fact]
         public void MainMenuShowsVersionAndOpensLinksModesAndSocialUIs()
         {
-            using (Play play = Launch())
+            // The first show, right after the start, has the scripts' texts.
+            using (Play play = new Play().Do("show"))
             {
-                Assert.Equal("v1.0.3", play.Text("Version"));
+                Assert.True(play.Printed("Canvas_Phone/MainMenuWindow/Version: v1.0.3") && play.Printed("MainMenuWindow/Play/Label: Play"));
                 Assert.Equal("logo_english", Sprite("Logo"));
                 Assert.True(play.Shown("Canvas_Phone") && !play.Shown("Canvas_Tablet"));
                 play.Do("click Review", "click Achievements", "click Leaderboard");
@@ -131,6 +133,8 @@ namespace Tests
                 SceneManager.LoadScene("MainMenu");
                 play.Do("run 0.1");
                 Assert.True(IsOn("Page_1") && !IsOn("Page_0"));
+                Assert.Equal(1f, Host.Find("ScrollView").GetComponent<ScrollRect>().horizontalNormalizedPosition);
+                Assert.Equal(new Color(0.8f, 0.3f, 0.2f), Host.Find("LevelSelectWindow/Background").GetComponent<Image>().color);
             }
         }
 
@@ -154,10 +158,8 @@ namespace Tests
                 Assert.Equal("100", play.Text("GoldCount"));
                 Assert.Equal("Not enough gems.", play.Text("ConfirmWindow/Message"));
 
-                // Ads start up on the first request, which is told to try later; the next one pays.
+                // The ad service is up from the start: the first ad pays.
                 Assert.Equal("+20", play.Text("Gain"));
-                play.Do("click OK", "click Watch");
-                Assert.Equal("No ad is ready. Try again later.", play.Text("ConfirmWindow/Message"));
                 play.Do("click OK", "click Watch", "run 2");
                 Assert.Equal(120, ObscuredPrefs.GetInt("gold"));
                 Assert.Equal("120", play.Text("GoldCount"));
