@@ -90,9 +90,10 @@ public static partial class Scenes
     // Level groups of 4 on pages of a scroll view; the entries' Start buttons call their own LevelSelectTemplate.
     static void BuildLevelSelect(GameObject window, GameObject ballSelect)
     {
+        const int pageCount = 2;
         Image background = Build.Image("Background", window);
         ScrollRect scroll = Build.Obj("ScrollView", window).AddComponent<ScrollRect>();
-        scroll.gameObject.AddComponent<SliderControl>().Set("scrollRect", scroll).Set("pageCount", 2);
+        scroll.gameObject.AddComponent<SliderControl>().Set("scrollRect", scroll).Set("pageCount", pageCount);
         // ColorLerp sits before LevelSelectUI on the window, so it is set up when LevelSelectUI's Start turns on the saved page.
         ColorLerp lerp = window.AddComponent<ColorLerp>().Set("targetSprite", background)
             .Set("colors", new[] { new Color(0.2f, 0.4f, 0.8f), new Color(0.8f, 0.3f, 0.2f) });
@@ -117,7 +118,7 @@ public static partial class Scenes
         // Page toggles that act as one group, as a ToggleGroup would: turning one on turns the others off
         // and puts the scroll view at its page.
         GameObject pages = Build.Obj("Pages", window);
-        var toggles = new Toggle[2];
+        var toggles = new Toggle[pageCount];
         for (int i = 0; i < toggles.Length; i++)
         {
             int page = i;
@@ -126,7 +127,7 @@ public static partial class Scenes
                 for (int j = 0; on && j < toggles.Length; j++)
                     if (j != page) toggles[j].isOn = false;
                 if (on)
-                    scroll.horizontalNormalizedPosition = page / (toggles.Length - 1f);
+                    scroll.horizontalNormalizedPosition = page / (pageCount - 1f);
             });
         }
         toggles[0].isOn = true;
