@@ -142,6 +142,7 @@ namespace Tests
         {
             int[] percentiles = Utils.ConvertWeightToPercentile(new object[] { 1, 0, 1, 2 });
             Assert.Equal(new[] { 250000, 250000, 500000, 1000000 }, percentiles);
+            Assert.Equal(new[] { 500000, 1000000 }, Utils.ConvertWeightToPercentile(new object[] { 5000, 5000 }));
             var picked = new HashSet<int>();
             for (int i = 0; i < 2000; i++) picked.Add(Utils.SelectRandomIdxFromPercentile(percentiles));
             Assert.Equal(new[] { 0, 2, 3 }, new SortedSet<int>(picked));

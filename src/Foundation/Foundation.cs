@@ -366,7 +366,7 @@ public static class Utils {
         int current = 0;
         int[] percentiles = new int[weights.Length];
         for (int i = 0; i < weights.Length; ++i) {
-            current += ((int)weights[i] * MAX_PERCENTILE) / weightSum;
+            current += (int)(((long)(int)weights[i] * MAX_PERCENTILE) / weightSum);
             percentiles[i] = current;
         }
         // Integer division can leave the running total short, so the last bound is forced to the
