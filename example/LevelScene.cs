@@ -138,7 +138,7 @@ public static partial class Scenes
     }
 
     // The World track along +z (ball at speed 6, 9 from z 50). With no input the ball wins at z 106;
-    // steering right at the start hits the wall (z 6..7), steering left drops into the fall block.
+    // steering right at the start hits the wall (z 6..7), steering left up to z 30 (the jump too) drops into the fall block.
     static void BuildWorld(int levelIdx)
     {
         LevelInfo levelInfo = BuildLevelFrame(levelIdx, 105);
@@ -150,9 +150,9 @@ public static partial class Scenes
         foreach (var (x0, x1, z0, z1) in new[] { (-1.5f, 3f, -2f, 10f), (-1.5f, 1.5f, 10f, 24f), (-1.5f, 1.5f, 28.5f, 30f),
             (-1.5f, 1.5f, 36f, 90f), (-1.5f, 2.5f, 96f, 112f) })
             TrackBox("Floor", track, new Vector3(x0, -1, z0), new Vector3(x1, 0, z1));
-        // A 6 long arc 1.5 high (y = 1.5 - x * x / 6 around its top): it lands past the gap.
+        // A 6 long arc 1.5 high (y = 1.5 - x * x / 6 around its top), 0.05 s after the ball reaches the tile: it lands past the gap.
         TrackBox("JumpTile", track, new Vector3(-1.5f, -1, 24), new Vector3(1.5f, 0, 25)).AddComponent<JumpTile>()
-            .Set("steepness", 1.5f / 9).Set("height", 1.5f);
+            .Set("steepness", 1.5f / 9).Set("height", 1.5f).Set("jumpDelay", 0.05f);
         // The tiles fall 1.2 s after the ball lands on the first, when it has rolled past the last.
         GameObject falling = Build.Obj("FallingTiles", track);
         TileGroup group = falling.AddComponent<TileGroup>();
@@ -167,7 +167,7 @@ public static partial class Scenes
         platform.AddComponent<ActivateCameraShake>();
 
         TrackBox("Wall", track, new Vector3(1.5f, 0, 6), new Vector3(3, 1.5f, 7)).AddComponent<CollisionDetection>();
-        TrackBox("FallBlock", track, new Vector3(-4, -3, -2), new Vector3(-1.5f, 1, 10), true).AddComponent<FallBlock>();
+        TrackBox("FallBlock", track, new Vector3(-4, -3, -2), new Vector3(-1.5f, 1, 30), true).AddComponent<FallBlock>();
         // Blocks the way unless the trigger at z 74 has lowered it into the ground.
         GameObject barrier = TrackBox("Barrier", track, new Vector3(-1.5f, 0, 84), new Vector3(2.5f, 1.5f, 84.5f));
         barrier.AddComponent<CollisionDetection>();

@@ -152,6 +152,15 @@ public class LevelTests
         p.Do("touch 540", "run 0.05", "move 740", "run 1.5", "release");
         Assert.Contains("Collision detected with object Track/Wall.", p.Out.ToString());
         Assert.True(GameLevel.I.Ended && p.Shown("Restart"));
+
+        // Steering left mid-jump: the fall block ends the jump, and the ball drops with physics on.
+        Begin(p.Do("click Restart", "run 0.02"));
+        RunTo(p, 24.1f);   // the jump starts at about 24.3
+        int mark = p.Out.ToString().Length;
+        p.Do("click ControlMethod", "touch 0", "run 0.3", "release");
+        Assert.Matches("(?s)Starting jump.+FallBlock.+Finish jump", p.Out.ToString().Substring(mark));
+        Assert.True(!GameLevel.VerticalJump.IsJumping && GameLevel.BallRigidbody.useGravity && Ball.position.y < 0.5f);
+        Assert.DoesNotContain("The ball is already jumping.", p.Out.ToString());   // one jump a contact
     }
 
     [Fact]
@@ -203,7 +212,7 @@ public class LevelTests
                 ObscuredPrefs.SetBool(SaveData.REMOVE_AD_KEY, true);
             int mark = p.Out.ToString().Length;
             Lose(p);
-            if (p.Out.ToString().Substring(mark).Contains("Ad shown: rewardedVideo"))
+            if (p.Out.ToString().Substring(mark).Contains("Ad shown: video"))
                 ads.Add(i);
             if (p.Shown("ReviewWindow"))
             {

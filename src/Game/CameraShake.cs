@@ -5,8 +5,8 @@ using TELVEREN.Foundation;
 namespace TELVEREN.Game {
 
 /// <summary>
-/// Shakes around the pose saved in DoShake, and the Update step that ends the shake leaves the
-/// transform at its last random offset.
+/// Shakes around the pose saved in DoShake, and the Update step that ends the shake puts the
+/// transform back at that pose.
 /// </summary>
 public class CameraShake : MonoBehaviour {
     private bool isShaking = false;
@@ -41,6 +41,8 @@ public class CameraShake : MonoBehaviour {
             intensity -= ShakeDecay;
         } else {
             Log.Trace("Stop camera shake.");
+            transform.position = originalPos;
+            transform.rotation = originalRot;
             isShaking = false;
         }
     }

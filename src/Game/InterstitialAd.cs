@@ -35,7 +35,7 @@ namespace TELVEREN.Game {
         return;
       }
       Log.Trace("Show interestitial ad.");
-      Advertisement.Show("rewardedVideo");
+      Advertisement.Show("video");
     }
   }
 }

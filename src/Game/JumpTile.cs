@@ -31,11 +31,14 @@ namespace TELVEREN.Game
         }
 
         /// <summary>
-        /// Called on every physics step of contact, so it can queue several jumps while the ball
-        /// rests on the tile.
+        /// Called on every physics step of contact; it queues a jump only when none is pending, so
+        /// one contact gives one jump.
         /// </summary>
         private void OnCollisionStay()
         {
+            if (IsInvoking("TriggerJump"))
+                return;
+
             Log.Trace("Collision detected with object {0}, triggering jump.", name);
 
             // find call verticaljump class to cast jump method.

@@ -57,8 +57,9 @@ namespace TELVEREN.Game {
         
         /// Cancel the jump motion earlier.
         public void CancelJump() {
-            // Only cancels the pending StopJump; isJumping stays true and physics stays off.
+            // Stops now instead of at the pending StopJump, turning physics back on.
             CancelInvoke();
+            StopJump();
         }
 
         /// Call this function to stop the ball from jumping.
