@@ -25,7 +25,7 @@ public static class UITools {
     /// The copy keeps the template's local position, rotation and scale under its new parent.
     /// </summary>
     public static GameObject Instantiate(GameObject template, GameObject parent) {
-        GameObject go = Object.Instantiate(template) as GameObject;
+        GameObject go = Object.Instantiate(template);
         go.transform.SetParent(parent.transform, false);
         return go;
     }

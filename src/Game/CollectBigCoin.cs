@@ -41,28 +41,24 @@ namespace TELVEREN.Game
 			}
 			coinIdx = idx;
 			string record = PlayerProperties.GetBigCoinRecord();
-			char[] temp = record.ToCharArray();
+			char[] collectedFlags = record.ToCharArray();
 			// Coins collected in an earlier run get the collected material.
-			if (temp[coinIdx] == '1')
+			if (collectedFlags[coinIdx] == '1')
 			{
 				foreach (var renderer in meshRenderers)
 				{
 					renderer.material = collected;
 				}
 			}
-			else
-			{
-				
-			}
 		}
 
 		private void OnTriggerEnter()
 		{
 			string record = PlayerProperties.GetBigCoinRecord();
-			char[] temp = record.ToCharArray();
+			char[] collectedFlags = record.ToCharArray();
 			// A repeat pickup pays goldAmount as ordinary gold, while a first pickup only marks
 			// the coin in the big coin cache.
-			if (temp[coinIdx] == '1')
+			if (collectedFlags[coinIdx] == '1')
 			{
 				Log.Trace("Big coin already collected.");
                 

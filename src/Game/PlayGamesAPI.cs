@@ -93,10 +93,8 @@ namespace TELVEREN.Game {
           isAuthenticating = false;
           if (success) {
             isAuthenticated = true;
-            var pgId = Social.localUser.id;
-            var pgName = Social.localUser.userName;
-            playGamesID = pgId;
-            userName = pgName;
+            playGamesID = Social.localUser.id;
+            userName = Social.localUser.userName;
             Log.Trace(
               "Sign in success. Username = {0}, id = {1}.",
               userName, playGamesID);
