@@ -5,8 +5,7 @@ namespace TELVEREN.Game
 	public class ActivateCameraShake : MonoBehaviour
 	{     
 		/// <summary>
-		/// No caller is shown; Unity can reach this by name, for example through an animation event
-		/// or Invoke.
+		/// Called by name, for example through TriggerBlock's Invoke or an animation event.
 		/// </summary>
 		private void ShakeCamera()
 		{
