@@ -61,12 +61,12 @@ public class AntiCheat {
         pos = line0.IndexOf(':');
         if (pos == -1) return VerifyResult.MISSED;
         string integrityCookieCipher = line0.Substring(pos + 1);
-        int integrityCookie2 = 0;
-        if (!Int32.TryParse(integrityCookieCipher, out integrityCookie2)) return VerifyResult.MISSED;
+        int storedIntegrityCookie = 0;
+        if (!Int32.TryParse(integrityCookieCipher, out storedIntegrityCookie)) return VerifyResult.MISSED;
 
         // MISSED means no readable header; FAILED means a header whose number disagrees with the
         // body.
-        return integrityCookie2 == integrityCookie ? VerifyResult.PASSED : VerifyResult.FAILED;
+        return storedIntegrityCookie == integrityCookie ? VerifyResult.PASSED : VerifyResult.FAILED;
     }
 
     /// <summary>
@@ -380,9 +380,9 @@ public static class Utils {
     /// one before and is never picked.
     /// </summary>
     public static int SelectRandomIdxFromPercentile(int[] percentile) {
-        int ret = rnd.Next(0, MAX_PERCENTILE);
+        int roll = rnd.Next(0, MAX_PERCENTILE);
         for (int i = 0; i < percentile.Length; ++i) {
-            if (ret < percentile[i]) {
+            if (roll < percentile[i]) {
                 return i;
             }
         }

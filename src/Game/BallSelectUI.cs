@@ -32,8 +32,8 @@ namespace TELVEREN.Game
                 GameObject itemObj = UITools.Instantiate(template, grid);
                 itemObj.name = ball;
 
-                BallSelectTemplate temp = itemObj.GetComponent<BallSelectTemplate>();
-                temp.SetBallID(ball);
+                BallSelectTemplate ballTemplate = itemObj.GetComponent<BallSelectTemplate>();
+                ballTemplate.SetBallID(ball);
             }
 
             template.SetActive(false);

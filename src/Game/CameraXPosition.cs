@@ -108,11 +108,11 @@ namespace TELVEREN.Game {
             }
 
             // Move the camera to the target position incrementally.
-            Vector3 camMovment = Vector3.left;
+            Vector3 camMovement = Vector3.left;
             if (targetX > currentPos.x) {
-                camMovment = Vector3.right;
+                camMovement = Vector3.right;
             }
-            transform.localPosition += camMovment * Time.deltaTime * moveSpeed;
+            transform.localPosition += camMovement * Time.deltaTime * moveSpeed;
         }
 
         /// Check whether the ball has moved horizontally by a min distance.

@@ -213,8 +213,8 @@ namespace TELVEREN.Game
                 
                 // On a loss the ball shrinks to nothing, and the death effect appears where it
                 // stood.
-                ObjectScaler ballScaleObjects = ballProperties.GetComponentInChildren<ObjectScaler> ();
-                ballScaleObjects.ScaleTo (Vector3.zero);
+                ObjectScaler ballScaler = ballProperties.GetComponentInChildren<ObjectScaler> ();
+                ballScaler.ScaleTo (Vector3.zero);
 
                 deadEffect.position = ballProperties.ball.position;
                 deadEffect.gameObject.SetActive (true);

@@ -141,10 +141,10 @@ namespace TELVEREN.Game
                     restartButton.SetActive(true);
 
                     int progressForProgressBar = LevelInfo.CalcLevelProgress();
-                    string lvlPregressKey = SaveData.PROGRESS_HIGHSCORE_KEY(LevelInfo.LevelIdx);
+                    string lvlProgressKey = SaveData.PROGRESS_HIGHSCORE_KEY(LevelInfo.LevelIdx);
                     // Strictly greater than the stored highscore, so equalling it does not show
                     // the "new" marker; the stored value is not updated here.
-                    bool progressReached = progressForProgressBar > ObscuredPrefs.GetInt(lvlPregressKey);
+                    bool progressReached = progressForProgressBar > ObscuredPrefs.GetInt(lvlProgressKey);
                     progressNew.SetActive(progressReached);
                     // Set to 0 so a later int.Parse of this label on a lost run cannot fail on
                     // stale text.
@@ -162,8 +162,8 @@ namespace TELVEREN.Game
                     resumeButton.SetActive(false);
                     restartButton.SetActive(true);
                     progressForProgressBar = LevelInfo.CalcLevelProgress();
-                    lvlPregressKey = SaveData.PROGRESS_HIGHSCORE_KEY(LevelInfo.LevelIdx);
-                    progressReached = progressForProgressBar > ObscuredPrefs.GetInt(lvlPregressKey);
+                    lvlProgressKey = SaveData.PROGRESS_HIGHSCORE_KEY(LevelInfo.LevelIdx);
+                    progressReached = progressForProgressBar > ObscuredPrefs.GetInt(lvlProgressKey);
                     progressNew.SetActive(progressReached);
                     goldCount.SetActive(true);
                     watchAdButton.SetActive(true);

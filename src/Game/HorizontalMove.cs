@@ -53,9 +53,9 @@ namespace TELVEREN.Game {
                 return;
             }
 
-            Transform transform = GameLevel.Ball;
+            Transform ball = GameLevel.Ball;
 
-            Vector3 position = transform.position;
+            Vector3 position = ball.position;
             float x = position.x;
 
             float delta = targetX - x;
@@ -67,20 +67,20 @@ namespace TELVEREN.Game {
                 // Snap to target when the next step would pass it, then stop.
                 if (x - dist.x < targetX) {
                     position.x = targetX;
-                    transform.position = position;
+                    ball.position = position;
                     isMoving = false;
                     return;
                 }
-                transform.position -= dist;
+                ball.position -= dist;
             }
             else {
                 if (x + dist.x > targetX) {
                     position.x = targetX;
-                    transform.position = position;
+                    ball.position = position;
                     isMoving = false;
                     return;
                 }
-                transform.position += dist;
+                ball.position += dist;
             }
         }
     }

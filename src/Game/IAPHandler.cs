@@ -60,13 +60,13 @@ namespace TELVEREN.Game
 
             foreach (var keyValuePair in config)
             {
-                string levelIndexString = keyValuePair.Key;
+                string productID = keyValuePair.Key;
                 Dbase facingConfig = keyValuePair.Value as Dbase;
 
                 string appleID = facingConfig.QueryString("apple_id");
                 string googleID = facingConfig.QueryString("google_id");
 
-                builder.AddProduct(levelIndexString, ProductType.Consumable, new IDs
+                builder.AddProduct(productID, ProductType.Consumable, new IDs
                 {
                     {appleID, AppleAppStore.Name},
                     {googleID, GooglePlay.Name}

@@ -75,9 +75,9 @@ namespace TELVEREN.Game
         {
             Dbase config = ConfigManager.I.GetConfig("IAP");
             Dbase facingConfig = config.QueryDbase(this.productID);
-            int descriptionText = facingConfig.QueryInt("description");
+            int descriptionKey = facingConfig.QueryInt("description");
             
-            description.text = UITools.Text(descriptionText);
+            description.text = UITools.Text(descriptionKey);
         }
 
         void Start()

@@ -37,15 +37,16 @@ namespace TELVEREN.Game {
             isJumping = true;
             this.steepness = steepness;
             this.height = height;
-            float a = 0;
-            float c = 0;
-            QuadraticUtils.Formula(steepness, 0, height, out a, out c);
-            // originZ is offset by c from the take-off z, and Update measures from it; the jump
-            // length is taken as 2c.
-            originZ = GameLevel.Ball.position.z + c;
+            float otherRoot = 0;
+            float halfLength = 0;
+            QuadraticUtils.Formula(steepness, 0, height, out otherRoot, out halfLength);
+            // originZ is offset by halfLength from the take-off z, and Update measures from it; the
+            // jump length is taken as 2 * halfLength.
+            originZ = GameLevel.Ball.position.z + halfLength;
 
-            // Time to cover 2c at autoMove speed; example: c = 3 and speed 6 give 1 second.
-            float duration = c * 2 / autoMove.Speed;
+            // Time to cover 2 * halfLength at autoMove speed; example: halfLength = 3 and speed 6
+            // give 1 second.
+            float duration = halfLength * 2 / autoMove.Speed;
             Invoke("StopJump", duration);
 
             Log.Trace("Starting jump.");
@@ -93,13 +94,13 @@ namespace TELVEREN.Game {
                 return;
             }
 
-            Vector3 v3 = Vector3.zero;
+            Vector3 position = Vector3.zero;
             Transform ball = GameLevel.Ball;
             float x = ball.position.z - originZ;
             float y = QuadraticUtils.CalcY(steepness, 0, height, x);
-            v3 = ball.position;
-            v3.y = originalY + y;
-            ball.position = v3;
+            position = ball.position;
+            position.y = originalY + y;
+            ball.position = position;
         }
     }
 }
